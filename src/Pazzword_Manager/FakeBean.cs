@@ -1,0 +1,8 @@
+namespace Pazzword_Manager
+{
+    class FakeBean
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+}
