@@ -19,7 +19,7 @@ namespace Pazzword_Manager
 
         private void Init(byte[] keyBytes)
         {
-            if (keyBytes.Length / 8 != 256)
+            if (keyBytes.Length * 8 != 256)
                 keyBytes = Utility.Realloc(keyBytes, 32);
 
             this.cryptKey = ParameterUtilities.CreateKeyParameter("AES", keyBytes);

@@ -1,0 +1,8 @@
+using System.ComponentModel;
+
+namespace Pazzword_Manager
+{
+    class SortableBindingList<T> : BindingList<T>
+    {
+    }
+}
