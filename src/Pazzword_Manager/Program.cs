@@ -1,4 +1,5 @@
 using System.Text.Json;
+using SylaTra;
 
 namespace Pazzword_Manager
 {
@@ -19,10 +20,16 @@ namespace Pazzword_Manager
             string? line;
             while ((line = Console.ReadLine()) != null && line != "quit")
             {
+                if (line == "log")
+                {
+                    Logger.Instance.ViewLog();
+                    continue;
+                }
+
                 string[] words = line.Split(' ', 2);
                 if (words.Length < 2 || (words[0] != "import" && words[0] != "export"))
                 {
-                    Console.WriteLine("Commands: import FILE, export FILE, quit");
+                    Console.WriteLine("Commands: import FILE, export FILE, log, quit");
                     continue;
                 }
 
@@ -33,7 +40,7 @@ namespace Pazzword_Manager
                 }
                 catch (Exception x)
                 {
-                    Console.WriteLine("Cannot open " + vaultPath + ": " + x.Message);
+                    Error("Cannot open " + vaultPath + ": " + x.Message);
                     continue;
                 }
 
@@ -50,7 +57,7 @@ namespace Pazzword_Manager
             IEnumerable<PasswordBean>? imported = importExport.Import(filepath);
             if (imported == null)
             {
-                Console.WriteLine(importExport.Error);
+                Error(importExport.Error);
                 return;
             }
 
@@ -73,16 +80,29 @@ namespace Pazzword_Manager
             }
 
             File.WriteAllBytes(vaultPath, aes.Encrypt(JsonSerializer.SerializeToUtf8Bytes(beans)));
-            Console.WriteLine("Imported " + count + " entries from " + filepath);
+            Info("Imported " + count + " entries from " + filepath);
         }
 
         private static void Export(string filepath, SortableBindingList<PasswordBean> beans)
         {
             ImportExport importExport = new ImportExport();
             if (importExport.Export(filepath, beans))
-                Console.WriteLine("Exported " + beans.Count + " entries to " + filepath);
+                Info("Exported " + beans.Count + " entries to " + filepath);
             else
-                Console.WriteLine(importExport.Error);
+                Error(importExport.Error);
+        }
+
+        // Each outcome is printed and logged in the same words.
+        private static void Info(string message)
+        {
+            Console.WriteLine(message);
+            Logger.Instance.Info(message);
+        }
+
+        private static void Error(string message)
+        {
+            Console.WriteLine(message);
+            Logger.Instance.Error(message);
         }
 
         private static SortableBindingList<PasswordBean> ReadVault(string vaultPath, AESWrapper aes)

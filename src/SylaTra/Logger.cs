@@ -77,6 +77,7 @@ namespace SylaTra
                 // releases the file so it can be read, and reopening clears it again.
                 if (streamWriter == null) OpenLogFile();
                 Close();
+                Console.Write(System.IO.File.ReadAllText(logFileName));
                 OpenLogFile();
             } catch (Exception) { }
         }

@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Pazzword_Manager.Tests
@@ -57,6 +58,16 @@ namespace Pazzword_Manager.Tests
             string wrong = Path.Combine(folder, "wrong.csv");
             Assert.Contains("Cannot open", Run("not master", "export " + wrong));
             Assert.False(File.Exists(wrong));
+        }
+
+        [Fact]
+        public void LogShowsImportErrorWithTimeStamp()
+        {
+            string missing = Path.Combine(folder, "missing.csv");
+
+            string output = Run("master", "import " + missing, "log");
+
+            Assert.Matches(new Regex(@"^\d\d:\d\d:\d\d\.\d{4} Error .*missing\.csv", RegexOptions.Multiline), output);
         }
     }
 }
