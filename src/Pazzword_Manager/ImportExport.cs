@@ -11,6 +11,7 @@ namespace Pazzword_Manager
         {
             // Include an example entry in an export that doesn't otherwise
             // have any contents. Simplifies adding entries via import.
+            IEnumerable<PasswordBean> records = beans;
             if (beans.Count() == 0)
             {
                 PasswordBean bean = new PasswordBean();
@@ -20,7 +21,7 @@ namespace Pazzword_Manager
                 bean.username = "MyUsername";
                 bean.password = "MyPassword123!";
                 bean.notes = "Use 0 for rowid for new entries; do not modify rowid for existing/exported entries.";
-                beans.Add(bean);
+                records = new[] { bean };
             }
 
             try
@@ -29,7 +30,7 @@ namespace Pazzword_Manager
                 {
                     using (var cWriter = new CsvWriter(oWriter, CultureInfo.InvariantCulture, false))
                     {
-                        cWriter.WriteRecords(beans);
+                        cWriter.WriteRecords(records);
                     }
                 }
                 return true;

@@ -45,8 +45,7 @@ namespace SylaTra
                 logFileName = Util.MyFolder() + "log." + day + ".txt";
                 // Deleting before opening in append mode means each day's file starts empty the
                 // first time it is opened in a process, so the same weekday file is reused a week
-                // later without old entries; it also empties the file on every reopen, including
-                // after ViewLog.
+                // later without old entries; ViewLog reopens the file without this.
                 System.IO.File.Delete(logFileName);
                 streamWriter = new StreamWriter(logFileName, true);
             } catch (Exception) { }
@@ -74,11 +73,11 @@ namespace SylaTra
         {
             try {
                 // Opening first guarantees logFileName names the current day's file; closing then
-                // releases the file so it can be read, and reopening clears it again.
+                // releases the file so it can be read, and reopening appends to it again.
                 if (streamWriter == null) OpenLogFile();
                 Close();
                 Console.Write(System.IO.File.ReadAllText(logFileName));
-                OpenLogFile();
+                streamWriter = new StreamWriter(logFileName, true);
             } catch (Exception) { }
         }
 
@@ -112,13 +111,13 @@ namespace SylaTra
                     if (streamWriter == null)
                         return;
 
-                    // Example: 09:05:07 and 42 ms gives "09:05:07.0042 Info "; milliseconds are
-                    // padded to four digits.
+                    // Example: 09:05:07 and 42 ms gives "09:05:07.042 Info "; milliseconds are
+                    // padded to three digits.
                     string timeStamp =
                         String.Format("{0:00}", System.DateTime.Now.Hour) + ":" +
                         String.Format("{0:00}", System.DateTime.Now.Minute) + ":" +
                         String.Format("{0:00}", System.DateTime.Now.Second) + "." +
-                        String.Format("{0:0000}", System.DateTime.Now.Millisecond) + " " +
+                        String.Format("{0:000}", System.DateTime.Now.Millisecond) + " " +
                         level + " ";
                     streamWriter.Write(timeStamp);
                     streamWriter.WriteLine(str);

@@ -65,9 +65,10 @@ namespace Pazzword_Manager.Tests
         {
             string missing = Path.Combine(folder, "missing.csv");
 
-            string output = Run("master", "import " + missing, "log");
+            string output = Run("master", "import " + missing, "log", "log");
 
-            Assert.Matches(new Regex(@"^\d\d:\d\d:\d\d\.\d{4} Error .*missing\.csv", RegexOptions.Multiline), output);
+            // The second view still shows the entry that the first one showed.
+            Assert.Equal(2, Regex.Matches(output, @"^\d\d:\d\d:\d\d\.\d{3} Error .*missing\.csv", RegexOptions.Multiline).Count);
         }
     }
 }
