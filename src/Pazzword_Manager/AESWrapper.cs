@@ -79,8 +79,8 @@ namespace Pazzword_Manager
         private byte[] EncryptChunk(byte[] data)
         {
             // AES (Rijndael algorithm) encryption as implemented by BouncyCastle.
-            MemoryStream udtMemoryStream = new MemoryStream();
-            CipherStream cs = new CipherStream(udtMemoryStream, null, this.writeCipher);
+            MemoryStream memoryStream = new MemoryStream();
+            CipherStream cs = new CipherStream(memoryStream, null, this.writeCipher);
 
             // Encrypt the first half of the bytes as-is.
             for (int i = 0; i != data.Length / 2; ++i)
@@ -90,7 +90,7 @@ namespace Pazzword_Manager
             cs.Write(data, data.Length / 2, data.Length - data.Length / 2);
 
             cs.Close();
-            return udtMemoryStream.ToArray();
+            return memoryStream.ToArray();
         }
 
         private byte[] DecryptChunk(byte[] data)
